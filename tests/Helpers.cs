@@ -37,7 +37,18 @@ namespace SnapAndTapCollage.Tests
             HttpClient.DefaultProxy = proxy;
         }
 
-        protected virtual IEnumerable<Type> StaticTypes { get { yield return typeof(DorlaTor.Promo.PromoHelper); } }
+        private static readonly Type[] StaticTypes = { typeof(DorlaTor.Promo.PromoHelper), typeof(Settings) };
+
+        /// <summary>Starts the app as the emulator does: its App, and its RootFrame navigated to the
+        /// manifest's default task page.</summary>
+        protected static App StartApp()
+        {
+            var app = new App();
+            var manifest = System.Xml.Linq.XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
+            string page = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
+            app.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative));
+            return app;
+        }
 
         public void Dispose() { Server.StopAsync().Wait(); }
 
