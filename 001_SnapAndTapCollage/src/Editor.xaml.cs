@@ -115,7 +115,7 @@ namespace SnapAndTapCollage
                 if (isolatedStorage.FileExists("EditedFile.xml"))
                 {
 
-                    IsolatedStorageFileStream fileStream = isolatedStorage.OpenFile(Settings.SettingsFilePath, FileMode.Open);
+                    IsolatedStorageFileStream fileStream = isolatedStorage.OpenFile("EditedFile.xml", FileMode.Open);
                     XDocument document = XDocument.Load(fileStream);
                     _Template = Template.Parse(document.Element("Template"));
                     fileStream.Close();

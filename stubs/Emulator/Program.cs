@@ -42,18 +42,32 @@ class Program
         }
     }
 
-    static int Index(string[] words, int at) { return words.Length > at ? int.Parse(words[at]) : 0; }
+    /// <summary>The element named by the words from 1 on, less the trailing numbers it takes: the
+    /// last of them, past those the command needs, is N.</summary>
+    static UIElement Target(string[] w, int numbers, out double[] values)
+    {
+        int count = w.Skip(1).Reverse().TakeWhile(x => double.TryParse(x, out _)).Count();
+        count = Math.Min(count, numbers + 1);
+        values = w.Skip(w.Length - count).Select(double.Parse).ToArray();
+        string name = string.Join(" ", w.Skip(1).Take(w.Length - 1 - count));
+        int n = values.Length > numbers ? (int)values[numbers] : 0;
+        return Screen(Device.Page).Where(e => Names(e).Contains(name)).ElementAt(n);
+    }
 
     /// <summary>Runs one command; false when the app closes.</summary>
     static bool Run(string[] w)
     {
+        double[] v;
         switch (w[0])
         {
-            case "tap": Device.Tap(Find(w[1], Index(w, 2))); break;
-            case "hold": Device.Hold(Find(w[1], Index(w, 2))); break;
-            case "drag": Device.Drag(Find(w[1], Index(w, 4)), double.Parse(w[2]), double.Parse(w[3])); break;
-            case "type": Device.Type((TextBox)Find(w[1], 0), string.Join(" ", w.Skip(2))); break;
-            case "enter": Device.Enter((TextBox)Find(w[1], 0)); break;
+            case "tap": Device.Tap(Target(w, 0, out v)); break;
+            case "hold": Device.Hold(Target(w, 0, out v)); break;
+            case "drag":
+                UIElement dragged = Target(w, 2, out v);
+                Device.Drag(dragged, v[0], v[1]);
+                break;
+            case "type": Device.Type((TextBox)Target(w.Take(2).ToArray(), 0, out v), string.Join(" ", w.Skip(2))); break;
+            case "enter": Device.Enter((TextBox)Target(w, 0, out v)); break;
             case "appbar": Device.AppBarButton(int.Parse(w[1])); break;
             case "menu": Device.MenuItem(int.Parse(w[1])); break;
             case "pick": Device.PickedPhoto = Path.GetFullPath(w[1]); break;
@@ -68,16 +82,18 @@ class Program
         return true;
     }
 
+    /// <summary>What an element answers to: its name, its tag, its text.</summary>
+    static string[] Names(UIElement e)
+    {
+        var f = (FrameworkElement)e;
+        return new[] { f.Name, TagText(f.Tag), (e as TextBlock)?.Text, (e as ContentControl)?.Content as string };
+    }
+
     static bool Visible(UIElement e) { return e.Visibility == Visibility.Visible; }
 
     static IEnumerable<UIElement> Screen(UIElement e)
     {
         return Device.Children(e).Where(Visible).SelectMany(c => new[] { c }.Concat(Screen(c)));
-    }
-
-    static UIElement Find(string name, int n)
-    {
-        return Screen(Device.Page).Where(e => Describe(e).Contains(name)).ElementAt(n);
     }
 
     static string TagText(object tag)

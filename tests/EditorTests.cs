@@ -1,0 +1,148 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Xml.Linq;
+using PhoneStandIn;
+using SkiaSharp;
+using Xunit;
+
+namespace SnapAndTapCollage.Tests
+{
+    public class EditorTests : PhoneTest
+    {
+        /// <summary>A photo of the given size, made for the test.</summary>
+        protected static string Photo(int width, int height)
+        {
+            string path = Path.Combine(Directory.CreateTempSubdirectory("photo").FullName, "photo.jpg");
+            using (var bitmap = new SKBitmap(width, height))
+            using (var file = File.Create(path))
+            {
+                bitmap.Erase(SKColors.Teal);
+                bitmap.Encode(SKEncodedImageFormat.Jpeg, 90).SaveTo(file);
+            }
+            return path;
+        }
+
+        protected static void OpenEditor(string template)
+        {
+            StartApp();
+            Device.Tap(Device.Descendants(Device.Page).OfType<Viewbox>().First(v => (string)v.Tag == template));
+        }
+
+        protected static Canvas Collage { get { return (Canvas)Device.Find<Viewbox>("CollageViewbox").Child; } }
+
+        protected static Border Frame(string name)
+        {
+            return Collage.Children.Cast<Border>().Single(b => ((TemplateImage)b.Tag).Name == name);
+        }
+
+        private static string EditedFile()
+        {
+            using (var s = Store.OpenFile("EditedFile.xml", FileMode.Open)) return new StreamReader(s).ReadToEnd();
+        }
+
+        [Fact]
+        public void TappingAThumbnailStoresTheChoiceAndRendersItInTheEditor()
+        {
+            using (var s = Store.CreateFile("EditedFile.xml")) s.WriteByte(1);
+            OpenEditor("Big Middle Tilted");
+
+            Assert.Equal("Big Middle Tilted", Settings.SelectedTemplateName);
+            using (var s = Store.OpenFile(Settings.SettingsFilePath, FileMode.Open))
+                Assert.Equal("<Settings><SelectedTemplate>Big Middle Tilted</SelectedTemplate></Settings>", XDocument.Load(s).ToString(SaveOptions.DisableFormatting));
+            Assert.False(Store.FileExists("EditedFile.xml"));
+            Assert.IsType<Editor>(Device.Page);
+            Assert.Equal(2, Collage.Children.Count);
+            foreach (Border b in Collage.Children)
+            {
+                var image = (TemplateImage)b.Tag;
+                Assert.Equal((image.Left, image.Top, image.ZIndex, image.Width), (Canvas.GetLeft(b), Canvas.GetTop(b), Canvas.GetZIndex(b), b.Width));
+            }
+            Assert.Null(Frame("Background").RenderTransform);
+            Assert.Equal(20, ((RotateTransform)Frame("Bottom Left").RenderTransform).Angle);
+        }
+
+        [Fact]
+        public void APickedPhotoFillsTheFrameResizesTheTemplateAndKeepsEditedFramesOnTheBackground()
+        {
+            OpenEditor("Big Middle");
+            Device.Tap(Frame("Bottom Left"));
+            Assert.Contains("Task: PhotoChooserTask ShowCamera=True", Device.Log);
+            Assert.Equal(2592, Collage.Width);
+            Assert.IsNotType<ImageBrush>(Frame("Bottom Left").Background);
+
+            Device.PickedPhoto = Photo(1200, 900);
+            Device.Tap(Frame("Bottom Left"));
+            Assert.Equal(1200, ((BitmapImage)((ImageBrush)Frame("Bottom Left").Background).ImageSource).PixelWidth);
+            Assert.Equal((1200.0, 900.0), (Collage.Width, Collage.Height));
+            Assert.Equal((200.0, 150.0, 800.0), (Canvas.GetLeft(Frame("Bottom Left")), Canvas.GetTop(Frame("Bottom Left")), Frame("Bottom Left").Width));
+
+            Device.Hold(Frame("Bottom Left"));
+            Device.Drag(Frame("Bottom Left"), 456, 0);
+            Device.Tap(Frame("Bottom Left"));
+            Assert.Equal(1400, Canvas.GetLeft(Frame("Bottom Left")));
+            Device.PickedPhoto = Photo(600, 800);
+            Device.Tap(Frame("Background"));
+            Assert.Equal((600.0, 800.0), (Collage.Width, Collage.Height));
+            Assert.Equal(600 - 400 / 2, Canvas.GetLeft(Frame("Bottom Left")));
+        }
+
+        [Fact]
+        public void HoldingAFrameMovesAndRotatesItUntilATapKeepsTheEdit()
+        {
+            OpenEditor("Big Middle");
+            Device.Hold(Frame("Bottom Left"));
+            var image = (TemplateImage)Frame("Bottom Left").Tag;
+            Assert.Equal(Visibility.Visible, Device.Find<Grid>("ControlsGrid").Visibility);
+            Assert.Equal((Colors.Orange, 16.0), (image.BorderColor, image.BorderThickness));
+
+            Device.Drag(Frame("Bottom Left"), 10, 5);
+            double ratio = 2592 / 456.0;
+            Assert.Equal((432 + 10 * ratio, 324 + 5 * ratio), (Canvas.GetLeft(Frame("Bottom Left")), Canvas.GetTop(Frame("Bottom Left"))));
+            Device.Tap(Device.Find<Button>("RotateClockwiseButton"));
+            Assert.Equal(15, ((RotateTransform)Frame("Bottom Left").RenderTransform).Angle);
+            Device.Tap(Device.Find<Button>("RotateCounterClockwiseButton"));
+            Assert.Null(Frame("Bottom Left").RenderTransform);
+            Device.Tap(Device.Find<Button>("RotateCounterClockwiseButton"));
+            Assert.Equal(345, ((RotateTransform)Frame("Bottom Left").RenderTransform).Angle);
+
+            Device.Tap(Frame("Bottom Left"));
+            Assert.Equal(Visibility.Collapsed, Device.Find<Grid>("ControlsGrid").Visibility);
+            XElement kept = XElement.Parse(EditedFile()).Elements().Single(e => (string)e.Attribute("Name") == "Bottom Left");
+            Assert.Equal((432 + 10 * ratio, 345.0), ((double)kept.Attribute("Left"), (double)kept.Attribute("Rotate")));
+        }
+
+        [Fact]
+        public void SavingOnTheTrialShowsTheTrialPageAndComingBackRestoresTheEditedFrames()
+        {
+            OpenEditor("Big Middle");
+            Device.Hold(Frame("Bottom Left"));
+            Device.Drag(Frame("Bottom Left"), 45.6, 0);
+            Device.Tap(Frame("Bottom Left"));
+            Device.AppBarButton(0);
+            Until(() => Device.Page is TrialInfo, "the trial page");
+            Assert.Empty(Directory.GetFiles(Device.PicturesFolder));
+
+            Assert.True(Device.Back());
+            Assert.IsType<Editor>(Device.Page);
+            Assert.Equal(432 + 259.2, Canvas.GetLeft(Frame("Bottom Left")), 6);
+        }
+
+        [Fact]
+        public void SavingWhenPaidPutsAJpegOfTheCollageInThePicturesHub()
+        {
+            SetPaid(true);
+            OpenEditor("Side by Side");
+            Device.PickedPhoto = Photo(1200, 900);
+            Device.Tap(Frame("Bottom Right"));
+            Device.AppBarButton(0);
+            Until(() => Device.Find<TextBlock>("ApplicationTitle").Text == "Tap Collage", "the save");
+
+            string saved = Directory.GetFiles(Device.PicturesFolder).Single();
+            using (var jpeg = SKBitmap.Decode(saved)) Assert.Equal((1200, 900), (jpeg.Width, jpeg.Height));
+            Assert.StartsWith("Collage saved to the Pictures hub.", Device.Find<TextBlock>("PageTitle").Text);
+            Assert.Contains("Event: PictureSaved TemplateName=Side by Side TargetStorage=PicturesHub", Device.Log);
+        }
+    }
+}
