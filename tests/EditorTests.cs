@@ -11,32 +11,6 @@ namespace SnapAndTapCollage.Tests
 {
     public class EditorTests : PhoneTest
     {
-        /// <summary>A photo of the given size, made for the test.</summary>
-        protected static string Photo(int width, int height)
-        {
-            string path = Path.Combine(Directory.CreateTempSubdirectory("photo").FullName, "photo.jpg");
-            using (var bitmap = new SKBitmap(width, height))
-            using (var file = File.Create(path))
-            {
-                bitmap.Erase(SKColors.Teal);
-                bitmap.Encode(SKEncodedImageFormat.Jpeg, 90).SaveTo(file);
-            }
-            return path;
-        }
-
-        protected static void OpenEditor(string template)
-        {
-            StartApp();
-            Device.Tap(Device.Descendants(Device.Page).OfType<Viewbox>().First(v => (string)v.Tag == template));
-        }
-
-        protected static Canvas Collage { get { return (Canvas)Device.Find<Viewbox>("CollageViewbox").Child; } }
-
-        protected static Border Frame(string name)
-        {
-            return Collage.Children.Cast<Border>().Single(b => ((TemplateImage)b.Tag).Name == name);
-        }
-
         private static string EditedFile()
         {
             using (var s = Store.OpenFile("EditedFile.xml", FileMode.Open)) return new StreamReader(s).ReadToEnd();
@@ -46,6 +20,7 @@ namespace SnapAndTapCollage.Tests
         public void TappingAThumbnailStoresTheChoiceAndRendersItInTheEditor()
         {
             using (var s = Store.CreateFile("EditedFile.xml")) s.WriteByte(1);
+            StartApp();
             OpenEditor("Big Middle Tilted");
 
             Assert.Equal("Big Middle Tilted", Settings.SelectedTemplateName);
@@ -66,6 +41,7 @@ namespace SnapAndTapCollage.Tests
         [Fact]
         public void APickedPhotoFillsTheFrameResizesTheTemplateAndKeepsEditedFramesOnTheBackground()
         {
+            StartApp();
             OpenEditor("Big Middle");
             Device.Tap(Frame("Bottom Left"));
             Assert.Contains("Task: PhotoChooserTask ShowCamera=True", Device.Log);
@@ -91,6 +67,7 @@ namespace SnapAndTapCollage.Tests
         [Fact]
         public void HoldingAFrameMovesAndRotatesItUntilATapKeepsTheEdit()
         {
+            StartApp();
             OpenEditor("Big Middle");
             Device.Hold(Frame("Bottom Left"));
             var image = (TemplateImage)Frame("Bottom Left").Tag;
@@ -116,6 +93,7 @@ namespace SnapAndTapCollage.Tests
         [Fact]
         public void SavingOnTheTrialShowsTheTrialPageAndComingBackRestoresTheEditedFrames()
         {
+            StartApp();
             OpenEditor("Big Middle");
             Device.Hold(Frame("Bottom Left"));
             Device.Drag(Frame("Bottom Left"), 45.6, 0);
@@ -133,6 +111,7 @@ namespace SnapAndTapCollage.Tests
         public void SavingWhenPaidPutsAJpegOfTheCollageInThePicturesHub()
         {
             SetPaid(true);
+            StartApp();
             OpenEditor("Side by Side");
             Device.PickedPhoto = Photo(1200, 900);
             Device.Tap(Frame("Bottom Right"));

@@ -5,6 +5,8 @@ using System.Reflection;
 using Microsoft.AspNetCore.Builder;
 using PhoneStandIn;
 using Servers;
+using SkiaSharp;
+using System.Windows.Controls;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,7 +27,8 @@ namespace SnapAndTapCollage.Tests
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             SetPaid(false);
-            IsolatedStorageFile.GetUserStoreForApplication().Remove();
+            // A download the test before left running may still be writing its file.
+            Until(() => { try { Store.Remove(); return true; } catch (IsolatedStorageException) { return false; } }, "an empty store");
             Device.Reset();
             Device.PicturesFolder = Directory.CreateTempSubdirectory("pictures").FullName;
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "promo")))
@@ -57,6 +60,32 @@ namespace SnapAndTapCollage.Tests
         protected static void SetPaid(bool paid)
         {
             typeof(Microsoft.Phone.Marketplace.LicenseInformation).GetField("Paid", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, paid);
+        }
+
+        /// <summary>A photo of the given size, made for the test.</summary>
+        protected static string Photo(int width, int height)
+        {
+            string path = Path.Combine(Directory.CreateTempSubdirectory("photo").FullName, "photo.jpg");
+            using (var bitmap = new SKBitmap(width, height))
+            using (var file = File.Create(path))
+            {
+                bitmap.Erase(SKColors.Teal);
+                bitmap.Encode(SKEncodedImageFormat.Jpeg, 90).SaveTo(file);
+            }
+            return path;
+        }
+
+        /// <summary>Taps the template's thumbnail on MainPage.</summary>
+        protected static void OpenEditor(string template)
+        {
+            Device.Tap(Device.Descendants(Device.Page).OfType<Viewbox>().First(v => (string)v.Tag == template));
+        }
+
+        protected static Canvas Collage { get { return (Canvas)Device.Find<Viewbox>("CollageViewbox").Child; } }
+
+        protected static Border Frame(string name)
+        {
+            return Collage.Children.Cast<Border>().Single(b => ((TemplateImage)b.Tag).Name == name);
         }
 
         /// <summary>Awaits a condition that an asynchronous completion makes true, with a time-out.</summary>

@@ -114,6 +114,7 @@ class Program
             case ContentControl c when c.Content is string s: parts.Add("\"" + s + "\"" + (c is Control k && !k.IsEnabled ? " (disabled)" : "")); break;
             case Image i: parts.Add("image=" + Source(i.Source)); break;
             case Border b when b.Background is ImageBrush brush: parts.Add("photo=" + Source(brush.ImageSource)); break;
+            case Microsoft.Phone.Controls.WebBrowser b: parts.Add("page=" + b.Source); break;
         }
         if (f.Parent is Grid) parts.Add("row " + Grid.GetRow(f) + " col " + Grid.GetColumn(f));
         if (f.Parent is Canvas) parts.Add("at " + Canvas.GetLeft(f) + "," + Canvas.GetTop(f) + " z " + Canvas.GetZIndex(f));

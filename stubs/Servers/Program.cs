@@ -25,7 +25,7 @@ namespace Servers
     public class Collage
     {
         public Guid Id;
-        public string Title, UserId, UserName;
+        public string Token, Title, UserId, UserName;
         public byte[] Image;
     }
 
@@ -44,6 +44,8 @@ namespace Servers
         public readonly Dictionary<string, User> Tokens = new Dictionary<string, User>();
         public readonly Dictionary<string, byte[]> Photos = new Dictionary<string, byte[]>();
         public readonly List<string> Actions = new List<string>();
+        /// <summary>Every request answered: method, host, path and query.</summary>
+        public readonly List<string> Requests = new List<string>();
         public readonly List<Collage> Collages = new List<Collage>();
     }
 
@@ -65,6 +67,7 @@ namespace Servers
             WebApplication app = builder.Build();
             app.Run(context =>
             {
+                lock (d.Requests) d.Requests.Add(context.Request.Method + " " + context.Request.Host + context.Request.Path + context.Request.QueryString);
                 switch (context.Request.Host.Host)
                 {
                     case "apppromo.example": return Promo(context, d);
@@ -122,8 +125,7 @@ namespace Servers
                 await Bytes(context, File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "promo", "placeholder.jpg")), "image/jpeg");
                 return;
             }
-            IFormCollection form = context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : null;
-            string token = context.Request.Query["access_token"].FirstOrDefault() ?? form?["access_token"].FirstOrDefault();
+            string token = context.Request.Query["access_token"];
             if (token == null || !d.Tokens.TryGetValue(token, out User user))
             {
                 context.Response.StatusCode = 400;
@@ -135,7 +137,7 @@ namespace Servers
             {
                 await context.Response.WriteAsJsonAsync(new { id = user.Id, name = user.Name, first_name = user.FirstName, last_name = user.LastName });
             }
-            else if (path == "/me/photos" && form?.Files["source"] is IFormFile source)
+            else if (path == "/me/photos" && context.Request.HasFormContentType && (await context.Request.ReadFormAsync()).Files["source"] is IFormFile source)
             {
                 using (var data = new MemoryStream())
                 {
@@ -176,7 +178,7 @@ namespace Servers
                 await Status(context, 404, "Not found");
                 return;
             }
-            XElement call = XDocument.Load(context.Request.Body).Root.Element(Soap + "Body").Elements().First();
+            XElement call = (await XDocument.LoadAsync(context.Request.Body, LoadOptions.None, default)).Root.Element(Soap + "Body").Elements().First();
             XElement request = call.Elements().First();
             Func<string, string> field = n => (string)request.Elements().FirstOrDefault(e => e.Name.LocalName == n) ?? "";
             string operation = call.Name.LocalName;
@@ -186,7 +188,7 @@ namespace Servers
                 case "PostCollage":
                     var collage = new Collage
                     {
-                        Id = Guid.NewGuid(), Title = field("Title"), UserId = field("UserId"), UserName = field("UserName"),
+                        Id = Guid.NewGuid(), Token = field("Token"), Title = field("Title"), UserId = field("UserId"), UserName = field("UserName"),
                         Image = Convert.FromBase64String(field("ImageData")),
                     };
                     d.Collages.Add(collage);

@@ -87,7 +87,7 @@ namespace Microsoft.Phone.Controls
     }
 
     /// <summary>Requests the page, follows redirects one at a time, and raises Navigated for the
-    /// address it lands on, fragment kept.</summary>
+    /// address it lands on, fragment kept, while it is on a page.</summary>
     public class WebBrowser : Control
     {
         public Uri Source { get; private set; }
@@ -107,7 +107,8 @@ namespace Microsoft.Phone.Controls
                     }
                 }
                 Source = uri;
-                Navigated?.Invoke(this, new NavigationEventArgs(uri));
+                // A browser taken off the page has stopped, as the phone's control does when unloaded.
+                if (Parent != null) Navigated?.Invoke(this, new NavigationEventArgs(uri));
             });
         }
     }
