@@ -49,7 +49,7 @@ namespace SnapAndTapCollage.Tests
             var app = new App();
             var manifest = System.Xml.Linq.XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
             string page = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
-            app.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative));
+            Device.OnUIThread(() => app.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative)));
             return app;
         }
 

@@ -22,8 +22,8 @@ class Program
         var app = new SnapAndTapCollage.App();
         XDocument manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
         string page = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
-        app.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative));
-        Print();
+        Device.OnUIThread(() => app.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative)));
+        Device.OnUIThread(Print);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -38,7 +38,7 @@ class Program
             {
                 Console.WriteLine("! " + x.Message);
             }
-            Print();
+            Device.OnUIThread(Print);
         }
     }
 

@@ -108,7 +108,7 @@ namespace Microsoft.Phone.Controls
                 }
                 Source = uri;
                 // A browser taken off the page has stopped, as the phone's control does when unloaded.
-                if (Parent != null) Navigated?.Invoke(this, new NavigationEventArgs(uri));
+                Dispatcher.BeginInvoke(() => { if (Parent != null) Navigated?.Invoke(this, new NavigationEventArgs(uri)); });
             });
         }
     }

@@ -81,25 +81,34 @@ namespace PhoneStandIn
         /// <summary>A tap: press and release, a button's Click, a list item's selection, then the Tap gesture.</summary>
         public static void Tap(UIElement element)
         {
-            Press(element);
-            Release(element);
-            if (AncestorsAndSelf(element).OfType<Button>().FirstOrDefault() is Button button && button.IsEnabled) button.RaiseClick();
-            if (AncestorsAndSelf(element).OfType<ListBoxItem>().FirstOrDefault() is ListBoxItem item && item.Parent is ListBox list) list.SelectedItem = item;
-            Listener(element)?.Raise("Tap", new GestureEventArgs());
+            OnUIThread(() =>
+            {
+                Press(element);
+                Release(element);
+                if (AncestorsAndSelf(element).OfType<Button>().FirstOrDefault() is Button button && button.IsEnabled) button.RaiseClick();
+                if (AncestorsAndSelf(element).OfType<ListBoxItem>().FirstOrDefault() is ListBoxItem item && item.Parent is ListBox list) list.SelectedItem = item;
+                Listener(element)?.Raise("Tap", new GestureEventArgs());
+            });
         }
 
         public static void Hold(UIElement element)
         {
-            Press(element);
-            Listener(element)?.Raise("Hold", new GestureEventArgs());
-            Release(element);
+            OnUIThread(() =>
+            {
+                Press(element);
+                Listener(element)?.Raise("Hold", new GestureEventArgs());
+                Release(element);
+            });
         }
 
         public static void Drag(UIElement element, double horizontalChange, double verticalChange)
         {
-            Press(element);
-            Listener(element)?.Raise("DragDelta", new DragDeltaGestureEventArgs { HorizontalChange = horizontalChange, VerticalChange = verticalChange });
-            Release(element);
+            OnUIThread(() =>
+            {
+                Press(element);
+                Listener(element)?.Raise("DragDelta", new DragDeltaGestureEventArgs { HorizontalChange = horizontalChange, VerticalChange = verticalChange });
+                Release(element);
+            });
         }
 
         public static void Type(TextBox box, string text)
@@ -109,28 +118,46 @@ namespace PhoneStandIn
 
         public static void Enter(TextBox box)
         {
-            box.RaiseKeyUp(new KeyEventArgs { Key = Key.Enter, OriginalSource = box });
+            OnUIThread(() =>
+            {
+                box.RaiseKeyUp(new KeyEventArgs { Key = Key.Enter, OriginalSource = box });
+            });
         }
 
         /// <summary>The back key: the page may cancel it; else the frame goes back. False when the app would close.</summary>
         public static bool Back()
         {
-            if (Page.RaiseBackKeyPress()) return true;
-            if (!Frame.CanGoBack) return false;
-            Frame.GoBack();
-            return true;
+            bool open = true;
+            OnUIThread(() =>
+            {
+                if (Page.RaiseBackKeyPress()) return;
+                if (Frame.CanGoBack) Frame.GoBack(); else open = false;
+            });
+            return open;
+        }
+
+        /// <summary>Runs the action as the phone's UI thread, one piece of work at a time.</summary>
+        public static void OnUIThread(Action action)
+        {
+            System.Windows.Threading.Dispatcher.Current.BeginInvoke(action);
         }
 
         public static void AppBarButton(int index)
         {
-            var button = (ApplicationBarIconButton)Page.ApplicationBar.Buttons[index];
-            if (button.IsEnabled) button.RaiseClick();
+            OnUIThread(() =>
+            {
+                var button = (ApplicationBarIconButton)Page.ApplicationBar.Buttons[index];
+                if (button.IsEnabled) button.RaiseClick();
+            });
         }
 
         public static void MenuItem(int index)
         {
-            var item = (ApplicationBarMenuItem)Page.ApplicationBar.MenuItems[index];
-            if (item.IsEnabled) item.RaiseClick();
+            OnUIThread(() =>
+            {
+                var item = (ApplicationBarMenuItem)Page.ApplicationBar.MenuItems[index];
+                if (item.IsEnabled) item.RaiseClick();
+            });
         }
     }
 }

@@ -104,7 +104,12 @@ namespace System.Windows
 
     public class Application
     {
-        public Application() { Current = this; }
+        /// <summary>The app runs on the UI thread: the thread that creates it gets the dispatcher's context.</summary>
+        public Application()
+        {
+            Current = this;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new Threading.DispatcherSynchronizationContext());
+        }
         public static Application Current { get; private set; }
         public UIElement RootVisual { get; set; }
 
@@ -146,12 +151,30 @@ namespace System.Windows.Input
 
 namespace System.Windows.Threading
 {
-    /// <summary>One dispatcher for the whole stand-in: BeginInvoke runs the action at once.</summary>
+    /// <summary>One dispatcher for the whole stand-in, standing for the phone's UI thread: work on
+    /// the app's elements holds it, one piece at a time. BeginInvoke runs the action at once.</summary>
     public class Dispatcher
     {
         internal static readonly Dispatcher Current = new Dispatcher();
 
-        public void BeginInvoke(Action a) { a(); }
+        public void BeginInvoke(Action a)
+        {
+            lock (this) a();
+        }
+    }
+
+    /// <summary>The UI thread's context: what is posted to it runs on the dispatcher.</summary>
+    internal class DispatcherSynchronizationContext : System.Threading.SynchronizationContext
+    {
+        public override void Post(System.Threading.SendOrPostCallback d, object state)
+        {
+            System.Threading.ThreadPool.QueueUserWorkItem(_ => Dispatcher.Current.BeginInvoke(() => d(state)));
+        }
+
+        public override void Send(System.Threading.SendOrPostCallback d, object state)
+        {
+            Dispatcher.Current.BeginInvoke(() => d(state));
+        }
     }
 
     /// <summary>Ticks every Interval from a timer thread until stopped; a tick waits for the one
@@ -169,7 +192,7 @@ namespace System.Windows.Threading
             System.Threading.Timer timer = null;
             timer = new System.Threading.Timer(_ =>
             {
-                Tick?.Invoke(this, EventArgs.Empty);
+                Dispatcher.Current.BeginInvoke(() => Tick?.Invoke(this, EventArgs.Empty));
                 lock (this) { if (_timer == timer) timer.Change(Interval, System.Threading.Timeout.InfiniteTimeSpan); }
             });
             _timer = timer;

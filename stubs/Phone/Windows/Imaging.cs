@@ -3,6 +3,7 @@
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
+using System.Windows.Threading;
 using SkiaSharp;
 
 namespace System.Windows.Media.Imaging
@@ -48,10 +49,10 @@ namespace System.Windows.Media.Imaging
                 }
                 catch (Exception x)
                 {
-                    ImageFailed?.Invoke(this, new ExceptionRoutedEventArgs { ErrorException = x, OriginalSource = this });
+                    Dispatcher.Current.BeginInvoke(() => ImageFailed?.Invoke(this, new ExceptionRoutedEventArgs { ErrorException = x, OriginalSource = this }));
                     return;
                 }
-                ImageOpened?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+                Dispatcher.Current.BeginInvoke(() => ImageOpened?.Invoke(this, new RoutedEventArgs { OriginalSource = this }));
             });
         }
     }
