@@ -47,9 +47,7 @@ namespace SnapAndTapCollage.Tests
         protected static App StartApp()
         {
             var app = new App();
-            var manifest = System.Xml.Linq.XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
-            string page = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
-            Device.OnUIThread(() => app.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative)));
+            Device.Launch(app.RootFrame);
             return app;
         }
 

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Xml.Linq;
 using Microsoft.Phone.Shell;
 using PhoneStandIn;
 
@@ -20,9 +19,7 @@ class Program
     {
         Device.PicturesFolder = Path.GetFullPath("Pictures");
         var app = new SnapAndTapCollage.App();
-        XDocument manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
-        string page = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
-        Device.OnUIThread(() => app.RootFrame.Navigate(new Uri("/" + page, UriKind.Relative)));
+        Device.Launch(app.RootFrame);
         Device.OnUIThread(Print);
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -41,6 +41,16 @@ namespace PhoneStandIn
             Record("Task: " + task.GetType().Name + " " + string.Join(", ", set));
         }
 
+        /// <summary>Starts the app as the phone does: its frame goes to the default task page of the
+        /// Properties/WMAppManifest.xml beside it.</summary>
+        public static void Launch(PhoneApplicationFrame rootFrame)
+        {
+            string folder = Path.GetDirectoryName(Application.Current.GetType().Assembly.Location);
+            var manifest = System.Xml.Linq.XDocument.Load(Path.Combine(folder, "Properties", "WMAppManifest.xml"));
+            string page = (string)manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage");
+            OnUIThread(() => rootFrame.Navigate(new Uri("/" + page, UriKind.Relative)));
+        }
+
         public static PhoneApplicationFrame Frame { get { return (PhoneApplicationFrame)Application.Current.RootVisual; } }
         public static PhoneApplicationPage Page { get { return (PhoneApplicationPage)Frame.Content; } }
 
