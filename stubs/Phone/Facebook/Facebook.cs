@@ -124,7 +124,6 @@ namespace Facebook
     {
         public bool IsSuccess { get { return AccessToken != null; } }
         public string AccessToken { get; private set; }
-        public string Error { get; private set; }
         public string ErrorReason { get; private set; }
         public string ErrorDescription { get; private set; }
 
@@ -140,7 +139,7 @@ namespace Facebook
             if (token == null && error == null) return false;
             values.TryGetValue("error_reason", out string reason);
             values.TryGetValue("error_description", out string description);
-            result = new FacebookOAuthResult { AccessToken = token, Error = error, ErrorReason = reason, ErrorDescription = description };
+            result = new FacebookOAuthResult { AccessToken = token, ErrorReason = reason, ErrorDescription = description };
             return true;
         }
     }

@@ -24,9 +24,7 @@ namespace System.Windows.Navigation
     {
         private readonly Microsoft.Phone.Controls.PhoneApplicationFrame _frame;
         internal NavigationService(Microsoft.Phone.Controls.PhoneApplicationFrame frame) { _frame = frame; }
-        public bool CanGoBack { get { return _frame.CanGoBack; } }
         public bool Navigate(Uri source) { return _frame.Navigate(source); }
-        public void GoBack() { _frame.GoBack(); }
     }
 }
 
@@ -121,10 +119,7 @@ namespace Microsoft.Phone.Controls
         public double VerticalChange { get; set; }
     }
 
-    public class PinchGestureEventArgs : GestureEventArgs
-    {
-        public double DistanceRatio { get; set; }
-    }
+    public class PinchGestureEventArgs : GestureEventArgs { }
 
     public class GestureListener
     {
@@ -164,7 +159,6 @@ namespace Microsoft.Phone.Shell
     {
         public IList Buttons { get; } = new List<object>();
         public IList MenuItems { get; } = new List<object>();
-        public bool IsVisible { get; set; } = true;
     }
 
     public class ApplicationBarMenuItem

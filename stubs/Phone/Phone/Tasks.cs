@@ -17,7 +17,6 @@ namespace Microsoft.Phone.Tasks
     public class PhotoResult : TaskEventArgs
     {
         public Stream ChosenPhoto { get; set; }
-        public string OriginalFileName { get; set; }
     }
 
     public class MarketplaceDetailTask
@@ -60,7 +59,7 @@ namespace Microsoft.Phone.Tasks
             Device.PickedPhoto = null;
             var result = file == null
                 ? new PhotoResult { TaskResult = TaskResult.Cancel }
-                : new PhotoResult { TaskResult = TaskResult.OK, ChosenPhoto = new MemoryStream(File.ReadAllBytes(file)), OriginalFileName = file };
+                : new PhotoResult { TaskResult = TaskResult.OK, ChosenPhoto = new MemoryStream(File.ReadAllBytes(file)) };
             Completed?.Invoke(this, result);
         }
     }

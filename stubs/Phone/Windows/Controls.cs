@@ -122,7 +122,6 @@ namespace System.Windows.Controls
     public class Control : FrameworkElement
     {
         public bool IsEnabled { get; set; } = true;
-        public Brush Background { get; set; }
     }
 
     public class ContentControl : Control
@@ -140,10 +139,7 @@ namespace System.Windows.Controls
         internal void RaiseClick() { Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this }); }
     }
 
-    public class HyperlinkButton : Button
-    {
-        public Uri NavigateUri { get; set; }
-    }
+    public class HyperlinkButton : Button { }
 
     public class TextBox : Control
     {

@@ -55,7 +55,6 @@ namespace System.Windows
         public Visibility Visibility { get; set; }
         public Transform RenderTransform { get; set; }
         public bool IsHitTestVisible { get; set; } = true;
-        public double Opacity { get; set; } = 1;
         public event MouseButtonEventHandler MouseLeftButtonDown;
         public event MouseButtonEventHandler MouseLeftButtonUp;
         public event KeyEventHandler KeyUp;
@@ -136,12 +135,9 @@ namespace System.Windows.Input
     public delegate void MouseButtonEventHandler(object sender, MouseButtonEventArgs e);
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
 
-    public class MouseButtonEventArgs : RoutedEventArgs
-    {
-        public bool Handled { get; set; }
-    }
+    public class MouseButtonEventArgs : RoutedEventArgs { }
 
-    public enum Key { None, Back, Enter, Space, Unknown }
+    public enum Key { None, Enter }
 
     public class KeyEventArgs : RoutedEventArgs
     {

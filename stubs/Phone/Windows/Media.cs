@@ -84,7 +84,5 @@ namespace System.Windows.Media.Animation
             foreach (Timeline child in Children) child.RaiseCompleted();
             RaiseCompleted();
         }
-
-        public void Stop() { }
     }
 }
