@@ -36,6 +36,20 @@ namespace SnapAndTapCollage.Tests
             }
             Assert.Null(Frame("Background").RenderTransform);
             Assert.Equal(20, ((RotateTransform)Frame("Bottom Left").RenderTransform).Angle);
+
+            // The phone reopens the app at the editor with its statics gone: the name comes from the settings file.
+            string settings = Store.OpenFile(Settings.SettingsFilePath, FileMode.Open).Using(s => new StreamReader(s).ReadToEnd());
+            Settings.SelectedTemplateName = null;
+            Device.OnUIThread(() => Device.Frame.Navigate(new Uri("/Editor.xaml", UriKind.Relative)));
+            Assert.Equal("Big Middle Tilted", Settings.SelectedTemplateName);
+            Assert.Equal(2, Collage.Children.Count);
+            Assert.Equal(settings, Store.OpenFile(Settings.SettingsFilePath, FileMode.Open).Using(s => new StreamReader(s).ReadToEnd()));
+
+            // A name that no template of this version has renders nothing, and a tap goes back to the main page.
+            Settings.SelectedTemplateName = "Three Column";
+            Device.OnUIThread(() => Device.Frame.Navigate(new Uri("/Editor.xaml", UriKind.Relative)));
+            Device.Tap(Device.Find<Viewbox>("CollageViewbox"));
+            Assert.IsType<MainPage>(Device.Page);
         }
 
         [Fact]
@@ -122,6 +136,11 @@ namespace SnapAndTapCollage.Tests
             using (var jpeg = SKBitmap.Decode(saved)) Assert.Equal((1200, 900), (jpeg.Width, jpeg.Height));
             Assert.StartsWith("Collage saved to the Pictures hub.", Device.Find<TextBlock>("PageTitle").Text);
             Assert.Contains("Event: PictureSaved TemplateName=Side by Side TargetStorage=PicturesHub", Device.Log);
+
+            Device.PicturesFolder = saved;
+            Device.AppBarButton(0);
+            Until(() => Device.Find<TextBlock>("ApplicationTitle").Text == "Tap Collage", "the failed save");
+            Assert.Equal("There was an error. The collage was not saved to the Pictures hub.", Device.Find<TextBlock>("PageTitle").Text);
         }
     }
 }

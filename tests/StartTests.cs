@@ -13,6 +13,9 @@ namespace SnapAndTapCollage.Tests
             App app = StartApp();
             Assert.Same(app.RootFrame, app.RootVisual);
             Assert.IsType<MainPage>(Device.Page);
+            // Coming back to the page loads it again.
+            Device.Tap(Device.Find<Button>("AboutButton"));
+            Device.Back();
 
             var galleries = new[] { ("TemplatesGrid", Settings.TemplateManager.AvailableTemplates1, 6), ("TemplatesGrid2", Settings.TemplateManager.AvailableTemplates2, 5) };
             foreach (var (name, templates, count) in galleries)

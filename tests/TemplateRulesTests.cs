@@ -33,7 +33,12 @@ namespace SnapAndTapCollage.Tests
                 t.SetSize(600, 1800);
                 // Nine keeps edited positions as they are; the others scale them with the size.
                 Assert.Equal(t is Templates.NineTemplate ? (100.0, 90.0) : (50.0, 180.0), (t.Images[1].Left, t.Images[1].Top));
+                var resized = (Template)Activator.CreateInstance(t.GetType(), 600.0, 1800.0);
+                Assert.Equal(resized.Images.Select(i => (i.Width, i.Height)), t.Images.Select(i => (i.Width, i.Height)));
             }
+            var overlay = new Templates.BigBottomTiltedAndOverlayTemplate(480, 720);
+            Assert.Equal((480 - 320 - 160 / 1.2, 240.0), (overlay.Images[1].Left, overlay.Images[1].Top));
+            Assert.Equal((136.0, 216.0), (overlay.Images[2].Left, overlay.Images[2].Top));
             Assert.Contains(AllTemplates(), t => t.Name == "Big Middle Tilted" && t.Images[1].Rotate == 20);
         }
 

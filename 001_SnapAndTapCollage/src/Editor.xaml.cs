@@ -65,18 +65,22 @@ namespace SnapAndTapCollage
                 // element of the settings XML file.
                 if (String.IsNullOrEmpty(Settings.SelectedTemplateName))
                 {
-                    IsolatedStorageFileStream fileStream = isolatedStorage.OpenFile(Settings.SettingsFilePath, FileMode.Open);
-                    XDocument document = XDocument.Load(fileStream);
-                    Settings.SelectedTemplateName =
-                        document
-                        .Elements("Settings").ElementAt(0)
-                        .Elements("SelectedTemplate").ElementAt(0)
-                        .Value;
-                    document.Save(fileStream);
-                    fileStream.Close();
+                    using (IsolatedStorageFileStream fileStream = isolatedStorage.OpenFile(Settings.SettingsFilePath, FileMode.Open))
+                    {
+                        XDocument document = XDocument.Load(fileStream);
+                        Settings.SelectedTemplateName =
+                            document
+                            .Elements("Settings").ElementAt(0)
+                            .Elements("SelectedTemplate").ElementAt(0)
+                            .Value;
+                        // The document is written over the file, not after what was read.
+                        fileStream.SetLength(0);
+                        document.Save(fileStream);
+                        fileStream.Close();
+                    }
                 }
 
-                else if (String.IsNullOrEmpty(Settings.SelectedTemplateName))
+                if (String.IsNullOrEmpty(Settings.SelectedTemplateName))
                 {
                     NavigationService.Navigate(new Uri("/MainPage.xaml", UriKind.RelativeOrAbsolute));
                     return;
@@ -115,10 +119,12 @@ namespace SnapAndTapCollage
                 if (isolatedStorage.FileExists("EditedFile.xml"))
                 {
 
-                    IsolatedStorageFileStream fileStream = isolatedStorage.OpenFile("EditedFile.xml", FileMode.Open);
-                    XDocument document = XDocument.Load(fileStream);
-                    _Template = Template.Parse(document.Element("Template"));
-                    fileStream.Close();
+                    using (IsolatedStorageFileStream fileStream = isolatedStorage.OpenFile("EditedFile.xml", FileMode.Open))
+                    {
+                        XDocument document = XDocument.Load(fileStream);
+                        _Template = Template.Parse(document.Element("Template"));
+                        fileStream.Close();
+                    }
                     Render(true);
                 }
             }
@@ -426,6 +432,10 @@ namespace SnapAndTapCollage
                     PageTitle.Text = "Successfully posted to TapCollage.com.";
                 }
             }
+            else
+            {
+                DisplayMessage("Try again with better connection. Problem connecting to the server.");
+            }
         }
 
         /// <summary>
@@ -493,15 +503,15 @@ namespace SnapAndTapCollage
             catch
             {
             }
+            DisplayMessage("Collage saved to the Pictures hub. Go to the Pictures hub to share the picture.");
             }
             catch (Exception )
             {          	 
-               
+            DisplayMessage("There was an error. The collage was not saved to the Pictures hub.");
             }
             finally
             {
             // The finally block runs whether or not the save threw.
-            DisplayMessage("Collage saved to the Pictures hub. Go to the Pictures hub to share the picture.");
             ApplicationTitle.Text = "Tap Collage";
             }
           
@@ -594,10 +604,15 @@ namespace SnapAndTapCollage
         }
 
         /// <summary>
-        /// EditedFile.xml is overwritten on every call and is read back on the next Loaded.
+        /// EditedFile.xml is overwritten on every call and is read back on the next Loaded. With no
+        /// template loaded there is nothing to write.
         /// </summary>
         private void SaveEditedTemplate()
         {
+            if (_Template == null)
+            {
+                return;
+            }
             IsolatedStorageFile isf = IsolatedStorageFile.GetUserStoreForApplication();
             XElement ve = _Template.ToXml();
             IsolatedStorageFileStream makerFile = isf.CreateFile("EditedFile.xml");
@@ -688,13 +703,14 @@ namespace SnapAndTapCollage
             catch
             {
             }
+            DisplayMessage("Posting to Facebook.");
             }
             catch (Exception )
             {          	         
+            DisplayMessage("There was an error. Try again with better internet connection.");
             }
             finally
             {
-            DisplayMessage("Posting to Facebook.");
             ApplicationTitle.Text = "Tap Collage";
             }
            

@@ -37,8 +37,8 @@ namespace SnapAndTapCollage
 
         private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
         {
-            // Both grids are rebuilt on every Loaded event; each method clears its row definitions
-            // first, so returning to the page does not stack extra rows.
+            // Both grids are rebuilt on every Loaded event; each method clears its rows and
+            // thumbnails first, so returning to the page does not stack extra ones.
             RenderTemplatesList1();
             RenderTemplatesList2();
             promoControl1.DisplayPromo(Settings.AppName);
@@ -75,10 +75,15 @@ namespace SnapAndTapCollage
 
         /// <summary>
         /// Each field is cast straight from the result, so a response without one of these four
-        /// keys throws here and the profile image is never shown.
+        /// keys throws here and the profile image is never shown. A failed request leaves the profile
+        /// as it was.
         /// </summary>
         void fbApp_GetCompleted(object sender, Facebook.FacebookApiEventArgs e)
         {
+            if (e.Error != null)
+            {
+                return;
+            }
             var toks = (Facebook.JsonObject)e.GetResultData();
 
 
@@ -119,6 +124,7 @@ namespace SnapAndTapCollage
             int column = 0;
             int row = 0;
             TemplatesGrid.RowDefinitions.Clear();
+            TemplatesGrid.Children.Clear();
             // Row 0 is always created, even when the list is empty, so the grid keeps one
             // 150-pixel row.
             TemplatesGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(150) });
@@ -178,6 +184,7 @@ namespace SnapAndTapCollage
             int column = 0;
             int row = 0;
             TemplatesGrid2.RowDefinitions.Clear();
+            TemplatesGrid2.Children.Clear();
             TemplatesGrid2.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(150) });
 
             if (templates.Count > 0)

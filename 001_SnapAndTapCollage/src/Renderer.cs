@@ -206,9 +206,8 @@ namespace SnapAndTapCollage
                         IsHitTestVisible = true
                     };
 
-                    // Only the up handler is wired here, and to MouseLeftButtonDown; the down
-                    // handler is never attached in this overload.
-                    border.MouseLeftButtonDown += _MouseButtonUpEventHandlerDelegate;
+                    border.MouseLeftButtonDown += _MouseButtonDownEventHandlerDelegate;
+                    border.MouseLeftButtonUp += _MouseButtonUpEventHandlerDelegate;
                     
                     // if image is not null
                     if (image.Image != null)

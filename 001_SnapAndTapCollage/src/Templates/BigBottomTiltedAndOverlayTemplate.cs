@@ -68,11 +68,11 @@ namespace SnapAndTapCollage.Templates
             Images[1].Left = Width - imageWidth - ((Width - imageWidth) / 1.2);
             Images[1].Top = Height / 3;
 
-            // The first overlay's right and bottom edges sit 24 units inside the canvas. For a 480
+            // The second overlay's right and bottom edges sit 24 units inside the canvas. For a 480
             // x 720 canvas it is 320 x 480, so Left is 480 - 320 - 24 = 136 and Top is 720 - 480 -
             // 24 = 216.
-            Images[1].Left = Width - imageWidth - 24;
-            Images[1].Top = Height - imageHeight - 24;
+            Images[2].Left = Width - imageWidth - 24;
+            Images[2].Top = Height - imageHeight - 24;
         }
     }
 }

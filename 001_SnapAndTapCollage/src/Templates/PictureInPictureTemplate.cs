@@ -54,24 +54,24 @@ namespace SnapAndTapCollage.Templates
             double imageWidth = Width / 10 * 3;
             double imageHeight = Height / 10 * 3;
 
+            foreach (TemplateImage image in Images)
+            {
+                image.Width = imageWidth;
+                image.Height = imageHeight;
+            }
+            // The background frame always fills the whole template.
+            Images[0].Width = width;
+            Images[0].Height = height;
+
             if (!Edited)
             {
-                foreach (TemplateImage image in Images)
-                {
-                    image.Width = imageWidth;
-                    image.Height = imageHeight;
-                }
-                // The background frame always fills the whole template.
-                Images[0].Width = width;
-                Images[0].Height = height;
-
                 // Starts at two thirds of each side; for 480x800 that is Left 320, Top 533.33.
                 Images[1].Left = Width - (Width / 3);
                 Images[1].Top = Height - (Height / 3);
             }
             else
             {
-                // Edited positions are scaled rather than reset; frame sizes stay unchanged here.
+                // Edited positions are scaled rather than reset.
                 Images[1].Left *= xFactor;
                 Images[1].Top *= yFactor;
                 // Covers one extra frame if present; any further frames are not moved.

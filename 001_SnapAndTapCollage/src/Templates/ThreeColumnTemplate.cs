@@ -129,10 +129,9 @@ namespace SnapAndTapCollage.Templates
                         }
                     }
 
-                    // Here the caption sits at the middle column's centre, unlike the unedited
-                    // branch, which uses its left edge.
+                    // The caption sits at the middle column's left edge, as in the unedited branch.
                     this.TextCenterPoint = new System.Windows.Point(
-                        this.Images[2].Left + this.Images[2].Width / 2,
+                        this.Images[2].Left,
                         24
                     );
                 }
