@@ -40,6 +40,9 @@ namespace SnapAndTapCollage.Tests
             bool begun = false, downloaded = false;
             ((Storyboard)control.FindName("myStoryboard")).Completed += (s, e) => begun = true;
             PromoHelper.ImageDownloaded += (s, e) => downloaded = true;
+            // A promo for an app names no web address.
+            string served = Path.Combine(PromoFolder, App + ".xml");
+            File.WriteAllText(served, File.ReadAllText(served).Replace(" TargetUrl=\"\"", ""));
 
             RunPosted(() => control.DisplayPromo(App));
 

@@ -53,19 +53,19 @@ namespace DorlaTor.Promo
 
         /// <summary>
         /// Counterpart of FromXml; the attribute names must match so a saved promo reads back the
-        /// same.
+        /// same. A null value writes no attribute, which FromXml reads back as null.
         /// </summary>
         public XElement ToXml()
         {
             XElement xml = new XElement("Promo",
                 new XAttribute(IdAtt, Id.ToString()),
-                new XAttribute(ImageUrlAtt, ImageUrl),
-                new XAttribute(TargetUrlAtt, TargetUrl),
-                new XAttribute(TargetMarketplaceAppAtt, TargetMarketplaceApp),
+                ImageUrl == null ? null : new XAttribute(ImageUrlAtt, ImageUrl),
+                TargetUrl == null ? null : new XAttribute(TargetUrlAtt, TargetUrl),
+                TargetMarketplaceApp == null ? null : new XAttribute(TargetMarketplaceAppAtt, TargetMarketplaceApp),
                 new XAttribute(TargetMarketplaceAppToRateAtt, TargetMarketplaceAppToRate.ToString()),
                 new XAttribute(LastDownloadTimeAtt, LastDownloadTime.ToString()),
                 new XAttribute(IsVisibleAtt, IsVisible.ToString()),
-                new XCData(Text));
+                new XCData(Text ?? String.Empty));
             return xml;        
         }
 

@@ -50,7 +50,8 @@ namespace DorlaTor.Promo
 
         /// <summary>
         /// Registers this control with the shared helper and then shows the cached banner,
-        /// refreshes it or hides it. Each call adds one more ImageDownloaded handler.
+        /// refreshes it or hides it. The control listens once to ImageDownloaded, however often it
+        /// is called.
         /// </summary>
         public void DisplayPromo(string appName)
         {
@@ -63,6 +64,7 @@ namespace DorlaTor.Promo
             PromoHelper.ImageControl = this.image1;
 
             // Listen for Image downloaded event
+            PromoHelper.ImageDownloaded -= new EventHandler<ImageDownloadedEventArgs>(PromoHelper_ImageDownloaded);
             PromoHelper.ImageDownloaded += new EventHandler<ImageDownloadedEventArgs>(PromoHelper_ImageDownloaded);
 
             // With no stored promo, the download leads through the image download to
@@ -87,10 +89,12 @@ namespace DorlaTor.Promo
                 if (store.FileExists(PromoHelper.PromoImagePath))
                 {
 
-                    IsolatedStorageFileStream myFileStream = store.OpenFile(PromoHelper.PromoImagePath, System.IO.FileMode.Open);
                     BitmapImage bmp = new BitmapImage();
-                    bmp.SetSource(myFileStream);
-                    myFileStream.Close();
+                    using (IsolatedStorageFileStream myFileStream = store.OpenFile(PromoHelper.PromoImagePath, System.IO.FileMode.Open))
+                    {
+                        bmp.SetSource(myFileStream);
+                        myFileStream.Close();
+                    }
 
                     image1.Source = bmp;
                     // The storyboard slides the grid up 80 pixels into place over half a second.

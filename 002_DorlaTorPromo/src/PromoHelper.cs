@@ -68,9 +68,11 @@ namespace DorlaTor.Promo
                     }
                     if (store.FileExists(PromoFilePath))
                     {
-                        var fileStream = store.OpenFile(PromoFilePath, FileMode.Open);
-                        promo = Promo.FromXml(XElement.Load(fileStream));
-                        fileStream.Close();
+                        using (var fileStream = store.OpenFile(PromoFilePath, FileMode.Open))
+                        {
+                            promo = Promo.FromXml(XElement.Load(fileStream));
+                            fileStream.Close();
+                        }
                     }
                 }
                 catch (Exception)
