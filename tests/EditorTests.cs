@@ -11,11 +11,6 @@ namespace SnapAndTapCollage.Tests
 {
     public class EditorTests : PhoneTest
     {
-        private static string EditedFile()
-        {
-            using (var s = Store.OpenFile("EditedFile.xml", FileMode.Open)) return new StreamReader(s).ReadToEnd();
-        }
-
         [Fact]
         public void TappingAThumbnailStoresTheChoiceAndRendersItInTheEditor()
         {
@@ -38,12 +33,12 @@ namespace SnapAndTapCollage.Tests
             Assert.Equal(20, ((RotateTransform)Frame("Bottom Left").RenderTransform).Angle);
 
             // The phone reopens the app at the editor with its statics gone: the name comes from the settings file.
-            string settings = Store.OpenFile(Settings.SettingsFilePath, FileMode.Open).Using(s => new StreamReader(s).ReadToEnd());
+            string settings = StoreText(Settings.SettingsFilePath);
             Settings.SelectedTemplateName = null;
             Device.OnUIThread(() => Device.Frame.Navigate(new Uri("/Editor.xaml", UriKind.Relative)));
             Assert.Equal("Big Middle Tilted", Settings.SelectedTemplateName);
             Assert.Equal(2, Collage.Children.Count);
-            Assert.Equal(settings, Store.OpenFile(Settings.SettingsFilePath, FileMode.Open).Using(s => new StreamReader(s).ReadToEnd()));
+            Assert.Equal(settings, StoreText(Settings.SettingsFilePath));
 
             // A name that no template of this version has renders nothing, and a tap goes back to the main page.
             Settings.SelectedTemplateName = "Three Column";
@@ -100,7 +95,7 @@ namespace SnapAndTapCollage.Tests
 
             Device.Tap(Frame("Bottom Left"));
             Assert.Equal(Visibility.Collapsed, Device.Find<Grid>("ControlsGrid").Visibility);
-            XElement kept = XElement.Parse(EditedFile()).Elements().Single(e => (string)e.Attribute("Name") == "Bottom Left");
+            XElement kept = XElement.Parse(StoreText("EditedFile.xml")).Elements().Single(e => (string)e.Attribute("Name") == "Bottom Left");
             Assert.Equal((432 + 10 * ratio, 345.0), ((double)kept.Attribute("Left"), (double)kept.Attribute("Rotate")));
         }
 

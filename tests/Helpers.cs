@@ -55,6 +55,12 @@ namespace SnapAndTapCollage.Tests
 
         protected static IsolatedStorageFile Store { get { return IsolatedStorageFile.GetUserStoreForApplication(); } }
 
+        /// <summary>The text of a file in the app's isolated store.</summary>
+        protected static string StoreText(string path)
+        {
+            using (var s = Store.OpenFile(path, FileMode.Open)) return new StreamReader(s).ReadToEnd();
+        }
+
         protected static void SetPaid(bool paid)
         {
             typeof(Microsoft.Phone.Marketplace.LicenseInformation).GetField("Paid", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, paid);

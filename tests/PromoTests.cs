@@ -82,11 +82,11 @@ namespace SnapAndTapCollage.Tests
 
             Promo promo = Fresh();
             StorePromo(promo, withImage: false);
-            string before = Store.OpenFile(PromoFile, FileMode.Open).Using(s => new StreamReader(s).ReadToEnd());
+            string before = StoreText(PromoFile);
             var control = new PromoControl();
             control.DisplayPromo(App);
             Until(() => Store.FileExists(PromoHelper.PromoImagePath), "the image");
-            Assert.Equal(before, Store.OpenFile(PromoFile, FileMode.Open).Using(s => new StreamReader(s).ReadToEnd()));
+            Assert.Equal(before, StoreText(PromoFile));
         }
 
         [Theory]
@@ -135,10 +135,5 @@ namespace SnapAndTapCollage.Tests
             Assert.False(partial.IsVisible);
             Assert.Null(partial.Text);
         }
-    }
-
-    internal static class StreamExtensions
-    {
-        public static T Using<T>(this Stream stream, Func<Stream, T> read) { using (stream) return read(stream); }
     }
 }
