@@ -13,8 +13,8 @@ namespace DorlaTor.Promo
             {
                 // A WriteableBitmap built from the source gives the pixels that SaveJpeg encodes,
                 // at full size and quality 100.
-                WriteableBitmap btmMap = new WriteableBitmap(bitmapImage);
-                btmMap.SaveJpeg(ms, bitmapImage.PixelWidth, bitmapImage.PixelHeight, 0, 100);
+                WriteableBitmap writeableBitmap = new WriteableBitmap(bitmapImage);
+                writeableBitmap.SaveJpeg(ms, bitmapImage.PixelWidth, bitmapImage.PixelHeight, 0, 100);
                 // SaveJpeg leaves the position at the end, so rewind before copying the bytes out.
                 ms.Seek(0, SeekOrigin.Begin);
                 returnValue = new byte[ms.Length];

@@ -41,7 +41,7 @@ namespace SnapAndTapCollage
         }
 
         /// <summary>
-        /// Starts the intro animations and enables the save and post buttons only when there is a
+        /// Starts the intro animations and enables the album and post buttons only when there is a
         /// Facebook access token. It then loads the template, and any failure sends the user back
         /// to MainPage.
         /// </summary>
@@ -49,9 +49,9 @@ namespace SnapAndTapCollage
         {
             myStoryboard.Begin();
             fingerPressDisplayStoryboard.Begin();
-            ApplicationBarIconButton saveBtn = (ApplicationBarIconButton)ApplicationBar.Buttons[1];
+            ApplicationBarIconButton albumBtn = (ApplicationBarIconButton)ApplicationBar.Buttons[1];
             ApplicationBarIconButton postBtn = (ApplicationBarIconButton)ApplicationBar.Buttons[2];
-            saveBtn.IsEnabled = !String.IsNullOrEmpty(Settings.FBAccessToken);
+            albumBtn.IsEnabled = !String.IsNullOrEmpty(Settings.FBAccessToken);
             postBtn.IsEnabled = !String.IsNullOrEmpty(Settings.FBAccessToken);
             
 
@@ -287,7 +287,7 @@ namespace SnapAndTapCollage
         {
             // A new GUID gives every saved picture a unique name. The timer is stopped so that
             // each click saves only once.
-            SaveAsPngFile(Guid.NewGuid().ToString() );
+            SaveToPicturesHub(Guid.NewGuid().ToString() );
             _Timer.Stop();
         }
 
@@ -363,7 +363,7 @@ namespace SnapAndTapCollage
 
         public void PostToFacebookPhotoAlbum(string accessToken, byte[] bytes)
         {
-            var fbMo = new FacebookMediaObject
+            var mediaObject = new FacebookMediaObject
             {
                 ContentType = "image/jpeg",
                 FileName = "Tap Collage",
@@ -373,7 +373,7 @@ namespace SnapAndTapCollage
             client.PostCompleted += fb_PostToAlbumCompleted;
             client.PostAsync("/me/photos", new Dictionary<string, object>
             {
-                {"source", fbMo}
+                {"source", mediaObject}
             });
         }
 
@@ -473,7 +473,7 @@ namespace SnapAndTapCollage
             return resizedBytes;
         }
 
-        private void SaveAsPngFile(string filename)
+        private void SaveToPicturesHub(string filename)
         {
             if (Settings.IsTrial)
             {
@@ -555,11 +555,11 @@ namespace SnapAndTapCollage
                 // The ratio converts screen drag distance into canvas units. For example, a
                 // 1600-wide canvas shown 400 wide gives a ratio of 4, so a 10 px drag moves the
                 // frame 40.
-                var ratioP = layer.Width / CollageViewbox.ActualWidth;
+                var ratio = layer.Width / CollageViewbox.ActualWidth;
                 try
                 {
-                    _SelectedTemplateImage.Left = _SelectedTemplateImage.Left + (e.HorizontalChange * ratioP);
-                    _SelectedTemplateImage.Top = _SelectedTemplateImage.Top + (e.VerticalChange * ratioP);
+                    _SelectedTemplateImage.Left = _SelectedTemplateImage.Left + (e.HorizontalChange * ratio);
+                    _SelectedTemplateImage.Top = _SelectedTemplateImage.Top + (e.VerticalChange * ratio);
                     Render(true);
                 }
                 catch
@@ -615,12 +615,12 @@ namespace SnapAndTapCollage
             }
             IsolatedStorageFile isf = IsolatedStorageFile.GetUserStoreForApplication();
             XElement ve = _Template.ToXml();
-            IsolatedStorageFileStream makerFile = isf.CreateFile("EditedFile.xml");
-            StreamWriter sw = new StreamWriter(makerFile);
+            IsolatedStorageFileStream editedFile = isf.CreateFile("EditedFile.xml");
+            StreamWriter sw = new StreamWriter(editedFile);
             string xmlString = ve.ToString();
             sw.Write(xmlString);
             sw.Close();
-            makerFile.Close();
+            editedFile.Close();
         }
 
         private void adControl1_ErrorOccurred(object sender, Microsoft.Advertising.AdErrorEventArgs e)

@@ -84,14 +84,14 @@ namespace SnapAndTapCollage
             {
                 return;
             }
-            var toks = (Facebook.JsonObject)e.GetResultData();
+            var profile = (Facebook.JsonObject)e.GetResultData();
 
 
             {
-                Settings.FBName = (string)toks["name"];
-                Settings.FBID = (string)toks["id"];
-                Settings.FBFirstName = (string)toks["first_name"];
-                Settings.FBLastName = (string)toks["last_name"];
+                Settings.FBName = (string)profile["name"];
+                Settings.FBID = (string)profile["id"];
+                Settings.FBFirstName = (string)profile["first_name"];
+                Settings.FBLastName = (string)profile["last_name"];
             }
             // The completion may arrive off the UI thread, so the image update is marshalled
             // through the Dispatcher before touching controls.

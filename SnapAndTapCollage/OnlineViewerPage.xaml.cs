@@ -43,57 +43,57 @@ namespace SnapAndTapCollage
                 {
                     var newListBoxItem = new ListBoxItem() { Tag = article.Id };
                     // Thumbnail URL is the configured prefix plus the article id and "-small.jpg".
-                    BitmapImage bmp = new BitmapImage() { UriSource = new Uri(Settings.ImageUrlPrefix + article.Id.ToString() + "-small.jpg") };
-                    Image i = new Image();
+                    BitmapImage collageBitmap = new BitmapImage() { UriSource = new Uri(Settings.ImageUrlPrefix + article.Id.ToString() + "-small.jpg") };
+                    Image collageImage = new Image();
 
 
-                    BitmapImage bmp2 = new BitmapImage() { UriSource = new Uri("http://graph.facebook.com/" + article.FacebookId + "/picture?type=square") };
-                    Image i2 = new Image();
+                    BitmapImage profileBitmap = new BitmapImage() { UriSource = new Uri("http://graph.facebook.com/" + article.FacebookId + "/picture?type=square") };
+                    Image profileImage = new Image();
 
                     // Each entry is a three-row grid: collage image, title, then a nested grid
                     // with a 50-pixel avatar column and the user name filling the rest.
-                    Grid g = new Grid() { Margin = new Thickness(0, 24, 0, 0) };
+                    Grid collageGrid = new Grid() { Margin = new Thickness(0, 24, 0, 0) };
 
-                    Grid g2 = new Grid() { Margin = new Thickness(0, 2, 0, 0) };
+                    Grid userGrid = new Grid() { Margin = new Thickness(0, 2, 0, 0) };
 
-                    TextBlock t = new TextBlock() { Text = article.Title };
-                    TextBlock n = new TextBlock() { Text = article.UserName, VerticalAlignment = System.Windows.VerticalAlignment.Center, Margin = new Thickness(4, 0, 0, 0) };
+                    TextBlock titleText = new TextBlock() { Text = article.Title };
+                    TextBlock userNameText = new TextBlock() { Text = article.UserName, VerticalAlignment = System.Windows.VerticalAlignment.Center, Margin = new Thickness(4, 0, 0, 0) };
 
-                    i.Stretch = System.Windows.Media.Stretch.Uniform;
-                    i.Width = 410;
-                    i.Height = 230;
-                    i.Source = bmp;
+                    collageImage.Stretch = System.Windows.Media.Stretch.Uniform;
+                    collageImage.Width = 410;
+                    collageImage.Height = 230;
+                    collageImage.Source = collageBitmap;
 
-                    i2.Stretch = Stretch.Uniform;
-                    i2.Width = 50;
-                    i2.Height = 50;
-                    i2.Source = bmp2;
+                    profileImage.Stretch = Stretch.Uniform;
+                    profileImage.Width = 50;
+                    profileImage.Height = 50;
+                    profileImage.Source = profileBitmap;
 
-                    g.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
-                    g.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
-                    g.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
+                    collageGrid.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
+                    collageGrid.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
+                    collageGrid.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
-                    Grid.SetRow(i, 0);
-                    Grid.SetRow(t, 1);
-                    Grid.SetRow(g2, 2);
+                    Grid.SetRow(collageImage, 0);
+                    Grid.SetRow(titleText, 1);
+                    Grid.SetRow(userGrid, 2);
 
-                    g.Children.Add(i);
-                    g.Children.Add(t);
-                    g.Children.Add(g2);
+                    collageGrid.Children.Add(collageImage);
+                    collageGrid.Children.Add(titleText);
+                    collageGrid.Children.Add(userGrid);
 
-                    g2.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(50,GridUnitType.Pixel) });
-                    g2.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1,GridUnitType.Star) });
+                    userGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(50,GridUnitType.Pixel) });
+                    userGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1,GridUnitType.Star) });
 
                     
 
-                    Grid.SetColumn(i2, 0);
-                    Grid.SetColumn(n, 1);
+                    Grid.SetColumn(profileImage, 0);
+                    Grid.SetColumn(userNameText, 1);
 
-                    g2.Children.Add(i2);
+                    userGrid.Children.Add(profileImage);
 
-                    g2.Children.Add(n);
+                    userGrid.Children.Add(userNameText);
                     
-                    newListBoxItem.Content = g;
+                    newListBoxItem.Content = collageGrid;
                     NewestResultsListBox.Items.Add(newListBoxItem);
                 }
             }

@@ -33,13 +33,13 @@ namespace SnapAndTapCollage.Templates
             this.Width = width;
             this.Height = height;
 
-            double ws = (this.Width / 1.5);
-            double hs = (this.Height / 1.5);
+            double imageWidth = (this.Width / 1.5);
+            double imageHeight = (this.Height / 1.5);
 
             foreach (TemplateImage img in Images)
             {
-                img.Width = ws;
-                img.Height = hs;
+                img.Width = imageWidth;
+                img.Height = imageHeight;
             }
 
             Images[0].Width = width;
@@ -47,9 +47,9 @@ namespace SnapAndTapCollage.Templates
 
             if (!this.Edited)
             {
-                // Centres the photo across: at 2592 wide, ws is 1728 and Left is 432. Top is one
-                // sixth of the height, which centres it vertically as well.
-                Images[1].Left = (this.Width - (ws)) - ((this.Width - (ws)) / 2);
+                // Centres the photo across: at 2592 wide, imageWidth is 1728 and Left is 432. Top is
+                // one sixth of the height, which centres it vertically as well.
+                Images[1].Left = (this.Width - (imageWidth)) - ((this.Width - (imageWidth)) / 2);
                 Images[1].Top = this.Height / 6;
             }
             else

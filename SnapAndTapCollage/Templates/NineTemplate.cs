@@ -36,19 +36,19 @@ namespace SnapAndTapCollage.Templates
             this.Width = width;
             this.Height = height;
 
-            double ws = (this.Width / 10) * (3);
-            double hs = (this.Height / 10) * (3);
+            double imageWidth = (this.Width / 10) * (3);
+            double imageHeight = (this.Height / 10) * (3);
 
             // The margin is the unused space after three photos divided by five: at 2592 by 1944,
-            // ws is 777.6, hs 583.2, and the margins are 51.84 and 38.88.
-            double marginWidth = (this.Width - (ws * 3)) / 5;
-            double marginHeight = (this.Height - (hs * 3)) / 5;
+            // imageWidth is 777.6, imageHeight 583.2, and the margins are 51.84 and 38.88.
+            double marginWidth = (this.Width - (imageWidth * 3)) / 5;
+            double marginHeight = (this.Height - (imageHeight * 3)) / 5;
 
             // Size is always reset, even after editing, so photos follow the canvas size.
             foreach (TemplateImage img in Images)
             {
-                img.Width = ws;
-                img.Height = hs;
+                img.Width = imageWidth;
+                img.Height = imageHeight;
             }
 
             // Positions are set only for an unedited template. Once edited, this method leaves

@@ -39,18 +39,18 @@ namespace SnapAndTapCollage.Templates
             this.Width = width;
             this.Height = height;
 
-            double ws = (this.Width / 10) * (3);
-            double hs = (this.Height / 10) * (3);
+            double imageWidth = (this.Width / 10) * (3);
+            double imageHeight = (this.Height / 10) * (3);
 
-            // Leftover space after three photo-widths, split five ways: at 2592 wide, ws is 777.6
-            // and the margin is 51.84.
-            double marginWidth = (this.Width - (ws * 3)) / 5;
-            double marginHeight = (this.Height - (hs * 3)) / 5;
+            // Leftover space after three photo-widths, split five ways: at 2592 wide, imageWidth is
+            // 777.6 and the margin is 51.84.
+            double marginWidth = (this.Width - (imageWidth * 3)) / 5;
+            double marginHeight = (this.Height - (imageHeight * 3)) / 5;
 
             foreach (TemplateImage img in Images)
             {
-                img.Width = ws;
-                img.Height = hs;
+                img.Width = imageWidth;
+                img.Height = imageHeight;
             }
 
             Images[0].Width = width;
