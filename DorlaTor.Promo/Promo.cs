@@ -57,7 +57,7 @@ namespace DorlaTor.Promo
         /// </summary>
         public XElement ToXml()
         {
-            XElement xml = new XElement("Promo",
+            return new XElement("Promo",
                 new XAttribute(IdAtt, Id.ToString()),
                 ImageUrl == null ? null : new XAttribute(ImageUrlAtt, ImageUrl),
                 TargetUrl == null ? null : new XAttribute(TargetUrlAtt, TargetUrl),
@@ -66,7 +66,6 @@ namespace DorlaTor.Promo
                 new XAttribute(LastDownloadTimeAtt, LastDownloadTime.ToString()),
                 new XAttribute(IsVisibleAtt, IsVisible.ToString()),
                 new XCData(Text ?? String.Empty));
-            return xml;        
         }
 
         /// <summary>

@@ -408,12 +408,10 @@ namespace SnapAndTapCollage
         {
             if (e.Error == null)
             {
-                ;
                 return;
             }
             else
             {
-                ;
                 return;
             }
         }
@@ -614,10 +612,9 @@ namespace SnapAndTapCollage
                 return;
             }
             IsolatedStorageFile isf = IsolatedStorageFile.GetUserStoreForApplication();
-            XElement ve = _Template.ToXml();
+            string xmlString = _Template.ToXml().ToString();
             IsolatedStorageFileStream editedFile = isf.CreateFile("EditedFile.xml");
             StreamWriter sw = new StreamWriter(editedFile);
-            string xmlString = ve.ToString();
             sw.Write(xmlString);
             sw.Close();
             editedFile.Close();
@@ -640,7 +637,7 @@ namespace SnapAndTapCollage
 
         private void SeeOnWebHyperlinkButton_Click(object sender, RoutedEventArgs e)
         {
-            WebBrowserTask task = new WebBrowserTask() { Uri = new Uri(String.Format("http://www.tapcollage.example/en-us/{0}", Settings.LastPostedCollageId)) };
+            WebBrowserTask task = new WebBrowserTask() { Uri = new Uri(Settings.ArticleUrlPrefix + Settings.LastPostedCollageId) };
             task.Show();
         }
 

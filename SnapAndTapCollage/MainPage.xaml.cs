@@ -85,14 +85,11 @@ namespace SnapAndTapCollage
                 return;
             }
             var profile = (Facebook.JsonObject)e.GetResultData();
+            Settings.FBName = (string)profile["name"];
+            Settings.FBID = (string)profile["id"];
+            Settings.FBFirstName = (string)profile["first_name"];
+            Settings.FBLastName = (string)profile["last_name"];
 
-
-            {
-                Settings.FBName = (string)profile["name"];
-                Settings.FBID = (string)profile["id"];
-                Settings.FBFirstName = (string)profile["first_name"];
-                Settings.FBLastName = (string)profile["last_name"];
-            }
             // The completion may arrive off the UI thread, so the image update is marshalled
             // through the Dispatcher before touching controls.
             Dispatcher.BeginInvoke(new Action(ShowFacebookProfileImage));

@@ -64,13 +64,7 @@ namespace SnapAndTapCollage
         {
 
             // create master canvas
-            Canvas element = new Canvas() { Width = template.Width, Height = template.Height, Background = new SolidColorBrush(template.BackgroundColor) };
-            Canvas masterCanvas = element;
-
-            // Repeats the values already set in the initializer above.
-            masterCanvas.Width = template.Width;
-            masterCanvas.Height = template.Height;
-            masterCanvas.Background = new SolidColorBrush(template.BackgroundColor);
+            Canvas masterCanvas = new Canvas() { Width = template.Width, Height = template.Height, Background = new SolidColorBrush(template.BackgroundColor) };
 
             // loop through images
 
@@ -183,12 +177,7 @@ namespace SnapAndTapCollage
         public Canvas Render(Template template, bool showBorders,double borderThickness)
         {
              // create master canvas
-            Canvas element = new Canvas() { Width = template.Width, Height = template.Height, Background = new SolidColorBrush(template.BackgroundColor) };
-            Canvas masterCanvas = element;
-
-            masterCanvas.Width = template.Width;
-            masterCanvas.Height = template.Height;
-            masterCanvas.Background = new SolidColorBrush(template.BackgroundColor);
+            Canvas masterCanvas = new Canvas() { Width = template.Width, Height = template.Height, Background = new SolidColorBrush(template.BackgroundColor) };
 
             // loop through images
 

@@ -83,7 +83,7 @@ namespace SnapAndTapCollage
         {
             // Numbers are written with the current culture's ToString, so where the decimal
             // separator is a comma the text only parses back under that same culture.
-            XElement e = new XElement("Image",
+            return new XElement("Image",
                 new XAttribute("Name", Name),
                 new XAttribute("Height", Height.ToString()),
                 new XAttribute("Width", Width.ToString()),
@@ -92,8 +92,6 @@ namespace SnapAndTapCollage
                 new XAttribute("Top", Top.ToString()),
                 new XAttribute("ZIndex", ZIndex.ToString())
                 );
-
-            return e;
         }
 
         /// <summary>
@@ -102,7 +100,7 @@ namespace SnapAndTapCollage
         /// </summary>
         public static TemplateImage Parse(XElement xml)
         {
-            TemplateImage t = new TemplateImage()
+            return new TemplateImage()
             {
                 Name = xml.Attribute("Name").Value,
                 Height = System.Convert.ToDouble(xml.Attribute("Height").Value),
@@ -112,7 +110,6 @@ namespace SnapAndTapCollage
                 Top = System.Convert.ToDouble(xml.Attribute("Top").Value),
                 ZIndex = System.Convert.ToInt32(xml.Attribute("ZIndex").Value),
             };
-            return t;
         }
     }
 }

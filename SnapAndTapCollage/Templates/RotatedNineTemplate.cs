@@ -107,14 +107,14 @@ namespace SnapAndTapCollage.Templates
         {
             // The old size must be read before Width and Height are overwritten, or both scales
             // become 1.
-            double originalWidth = (double)this.Width;
-            double originalHeight = (double)this.Height;
+            double originalWidth = this.Width;
+            double originalHeight = this.Height;
             double scaleX = width / originalWidth;
             double scaleY = height / originalHeight;
 
             this.Name = "RotatedNine";
-            this.Width = (double)width;
-            this.Height = (double)height;
+            this.Width = width;
+            this.Height = height;
 
             // Each photo is 40% of the width and height while the grid step is a third, so
             // neighbours overlap; at 300 by 300 a photo is 120 square on a 100 step.

@@ -55,14 +55,14 @@ namespace SnapAndTapCollage.Templates
         {
             // The old size must be read before Width and Height are overwritten, or both scales
             // become 1.
-            double originalWidth = (double)this.Width;
-            double originalHeight = (double)this.Height;
+            double originalWidth = this.Width;
+            double originalHeight = this.Height;
             double scaleX = width / originalWidth;
             double scaleY = height / originalHeight;
 
             this.Name = "Side by Side Full Bleed";
-            this.Width = (double)width;
-            this.Height = (double)height;
+            this.Width = width;
+            this.Height = height;
 
             // Each half is exactly half the width, so at 480 wide the right half starts at 240 and
             // ends at the edge.
@@ -76,8 +76,8 @@ namespace SnapAndTapCollage.Templates
             }
 
             // The background is resized after the loop so it is not left at half width.
-            this.Images[0].Width = (double)width;
-            this.Images[0].Height = (double)height;
+            this.Images[0].Width = width;
+            this.Images[0].Height = height;
 
             if (!this.Edited)
             {

@@ -65,14 +65,14 @@ namespace SnapAndTapCollage.Templates
         {
             // The old size is read before Width and Height are overwritten below; swapping this
             // order would make both scales 1.
-            double originalWidth = (double)this.Width;
-            double originalHeight = (double)this.Height;
+            double originalWidth = this.Width;
+            double originalHeight = this.Height;
             double scaleX = width / originalWidth;
             double scaleY = height / originalHeight;
 
             this.Name = "Three Column";
-            this.Width = (double)width;
-            this.Height = (double)height;
+            this.Width = width;
+            this.Height = height;
 
             // Each column is 34% of the width, so with a width of 300 a column is 102 wide and
             // overlaps the next, which starts at 100.
@@ -86,8 +86,8 @@ namespace SnapAndTapCollage.Templates
             }
 
             // The background is resized after the loop so it is not left at column size.
-            this.Images[0].Width = (double)width;
-            this.Images[0].Height = (double)height;
+            this.Images[0].Width = width;
+            this.Images[0].Height = height;
 
             // Untouched layouts are placed fresh; edited ones keep their positions and are scaled
             // to the new size.
