@@ -76,7 +76,7 @@ namespace DorlaTor.Promo
             }
 
 
-            // Current Promo has expired, downlopad a new one
+            // Current Promo has expired, download a new one
             if (PromoHelper.CurrentPromo.LastDownloadTime.AddHours(ExpirationHours) < DateTime.Now)
             {
                 PromoHelper.DownloadLatestPromoAsync();

@@ -85,7 +85,7 @@ namespace SnapAndTapCollage.Templates
             Images[0].Width = width;
             Images[0].Height = height;
 
-            if (!Edited) //t hen set the positions, otherwise only change size
+            if (!Edited) //then set the positions, otherwise only change size
             {
 
                 Images[1].Left = 0 + horizontalSeam;
